@@ -1,0 +1,17 @@
+using System.ComponentModel;
+using Xamarin.Forms;
+
+namespace VelvoLio
+{
+    // Learn more about making custom code visible in the Xamarin.Forms previewer
+    // by visiting https://aka.ms/xamarinforms-previewer
+    [DesignTimeVisible(false)]
+    public partial class MainPage : ContentPage
+    {
+        public MainPage()
+        {
+            // Loads the layout declared in MainPage.xaml before any element is used.
+            InitializeComponent();
+        }
+    }
+}

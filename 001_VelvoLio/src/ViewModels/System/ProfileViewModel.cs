@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace VelvoLio.ViewModels.System
+{
+   public class ProfileViewModel:BaseViewModel
+    {
+        public ProfileViewModel()
+        {
+
+        }
+    }
+}

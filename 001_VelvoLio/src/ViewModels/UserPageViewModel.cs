@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Input;
+using Xamarin.Forms;
+using Xamarin.Forms.PancakeView;
+using VelvoLio.Models;
+using Newtonsoft.Json;
+using System.Threading.Tasks;
+using VelvoLio.Services;
+using Xamarin.Forms.Internals;
+using VelvoLio.Helpers;
+
+namespace VelvoLio.ViewModels
+{
+    public class UserPageViewModel : BaseViewModel
+    {
+        public ICommand LoginCommand { get; set; }
+        public UserPageViewModel()
+        {
+
+        }
+
+        public async Task LoginOffline()
+        {
+            LocalDBHelpers<Models.LocalDB.Employee_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Employee_tbl>();
+            List<Models.LocalDB.Employee_tbl> employeedb_tbl = await localDB.getActualEmployee();
+            var JDB = new Employee();
+            for (int i = 0; i < employeedb_tbl.Count; i++)
+            {
+
+                JDB.id = employeedb_tbl[i].id;
+                JDB.name = employeedb_tbl[i].name;
+                JDB.departamento = employeedb_tbl[i].departamento;
+                JDB.puesto = employeedb_tbl[i].puesto;
+                JDB.supervisor = employeedb_tbl[i].supervisor;
+                JDB.clase = employeedb_tbl[i].clase;
+                JDB.supervisor_num__employees_id = employeedb_tbl[i].supervisor_num__employees_id;
+                JDB.site = employeedb_tbl[i].site;
+                JDB.team = employeedb_tbl[i].team;
+                JDB.shift = employeedb_tbl[i].shift;
+                JDB.building = employeedb_tbl[i].building;
+
+                JDB.fix_variable = employeedb_tbl[i].fix_variable;
+                JDB.offline_online = employeedb_tbl[i].offline_online;
+                JDB.group_1 = employeedb_tbl[i].group_1;
+                JDB.group_2 = employeedb_tbl[i].group_2;
+                JDB.name_dept = employeedb_tbl[i].name_dept;
+                JDB.department_1 = employeedb_tbl[i].id;
+
+                JDB.perm = employeedb_tbl[i].perm;
+                JDB.cost_center = employeedb_tbl[i].cost_center;
+                JDB.msg = employeedb_tbl[i].msg;
+            }
+            if (JDB.id == null)
+            {
+                App.UserEmployee = null;
+            }
+            else
+            {
+                App.UserEmployee = new UserData();
+                App.UserEmployee.employees = JDB;
+                var list_getBus = await localDB.ReadBus();
+                foreach (var item in list_getBus)
+                {
+                    var BUSDB = new Bus_Status()
+                    {
+                        code = item.code,
+                        title = item.title,
+                        msg = item.message
+                    };
+                    App.UserEmployee.bus_status = BUSDB;
+                }
+            }
+        }
+
+        public async Task Login(string userID, string ppp)
+        {
+            try
+            {
+                String url = "http://hr-portal.example/andon/v2/?c=Employees&m=view&id=" + userID + "&ppp=" + ppp + "&_data=json";
+
+                HttpHelper<UserData> large_helper = new HttpHelper<UserData>();
+                var results = await large_helper.GetRestServiceDataAsync(url);
+
+                if (results.employees != null)
+                {
+
+                    if (results.employees.msg.Contains("incorrecto"))
+                    {
+                        App.UserEmployee = results;
+                        return;
+                    }
+                    else
+                    {
+                        Models.LocalDB.Employee_tbl Newemployee = new Models.LocalDB.Employee_tbl
+                        {
+                            id = results.employees.id,
+                            name = results.employees.name,
+                            departamento = results.employees.departamento,
+                            puesto = results.employees.puesto,
+                            supervisor = results.employees.supervisor,
+                            clase = results.employees.clase,
+                            supervisor_num__employees_id = results.employees.supervisor_num__employees_id,
+                            site = results.employees.site,
+                            team = results.employees.team,
+                            shift = results.employees.shift,
+                            building = results.employees.building,
+                        };
+                        LocalDBHelpers<Models.LocalDB.Employee_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Employee_tbl>();
+                        await localDB.deleteEmployee();
+                        await localDB.UserSave(Newemployee);
+                    }
+
+                }
+
+                if (results.contacts.Length > 0)
+                {
+
+                    Models.LocalDB.Contact_tbl newContact = new Models.LocalDB.Contact_tbl
+                    {
+                        CB_CODIGO = results.contacts[0].CB_CODIGO,
+                        PRETTYNAME = results.contacts[0].PRETTYNAME,
+                        EMP_PHONE = results.contacts[0].EMP_PHONE,
+                        NAME_CONT = results.contacts[0].NAME_CONT,
+                        CON_PHONE = results.contacts[0].CON_PHONE,
+                        RELATIONSHIP = results.contacts[0].RELATIONSHIP  
+                    };
+                   
+                    LocalDBHelpers<Models.LocalDB.Contact_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Contact_tbl>();
+                    await localDB.deleteContactTable();
+                    await localDB.ContactSaveTable(newContact);
+
+                }
+
+
+
+                    if (results.bus_status != null)
+                    { 
+
+                    Models.LocalDB.BusStatus_tbl newBusStatus = new Models.LocalDB.BusStatus_tbl
+                    {
+                        code = results.bus_status.code,
+                        title = results.bus_status.title,
+                        message = results.bus_status.msg,
+                    };
+                    LocalDBHelpers<Models.LocalDB.BusStatus_tbl> localDB = new LocalDBHelpers<Models.LocalDB.BusStatus_tbl>();
+                    await localDB.deleteBustStatusTable();
+                    await localDB.BusStatusSaveTable(newBusStatus);
+                }
+
+                App.UserEmployee = results;
+
+                //Guardar syntompsLocal
+
+                var symptoms = new ViewModels.Covid.Medical_symptomsViewModel();
+                await symptoms.SaveSymtompsLocal();
+            }
+            catch
+            {
+                App.UserEmployee = null;
+            }
+        }
+
+        public async Task destroyLogin()
+        {
+            LocalDBHelpers<Models.LocalDB.Employee_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Employee_tbl>();
+            await localDB.deleteEmployee();
+        }
+
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace VelvoLio.Views.Menu
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TransportSubMenuPage : ContentPage
+    {
+        public TransportSubMenuPage()
+        {
+            // Loads the XAML title and centred label; without this call the page stays blank.
+            InitializeComponent();
+        }
+    }
+}

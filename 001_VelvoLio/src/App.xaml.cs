@@ -11,6 +11,11 @@ using VelvoLio.Models.Covid;
 using Xamarin.Essentials;
 using System.Diagnostics;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+// Forms 5.0 no longer holds the Expander: it stands in its own assembly, which the XAML compiler reads
+// only when this one references it.
+[assembly: System.Runtime.CompilerServices.TypeForwardedTo(typeof(Xamarin.Forms.Expander))]
+
 namespace VelvoLio
 {
     public partial class App : Application
@@ -30,8 +35,9 @@ namespace VelvoLio
 
         public App(string databaseLocation)
         {
+            DatabaseLocation = databaseLocation;
             InitializeComponent();
-            MainPage = new NavigationPage(new Views.HR.PayrollPage());
+            MainPage = new NavigationPage(new Views.Splash());
             try
             {
                 // Turns on the experimental Expander control. A failure here is ignored so the
@@ -112,7 +118,29 @@ namespace VelvoLio
         }
         protected override void OnStart()
         {
-            // Handle when your app starts
+            // Every defaultTimespan seconds while the app runs, check the network and synchronise.
+            stopWatch.Start();
+            Device.StartTimer(TimeSpan.FromSeconds(1), () =>
+            {
+                if (stopWatch.IsRunning && stopWatch.Elapsed.TotalSeconds >= defaultTimespan)
+                {
+                    stopWatch.Restart();
+                    Synchronize();
+                }
+                return true;
+            });
+            Synchronize();
+        }
+
+        private async Task Synchronize()
+        {
+            isNetworkConnted = checkConnection();
+            if (isNetworkConnted)
+            {
+                await Save_AttendaceSymptoms();
+                await Send_ScanLocation();
+                await Save_LastConnetDate();
+            }
         }
 
         public bool checkConnection()
@@ -131,12 +159,13 @@ namespace VelvoLio
 
         protected override void OnSleep()
         {
-            // Handle when your app sleeps
+            stopWatch.Reset();
         }
 
         protected override void OnResume()
         {
-
+            stopWatch.Start();
+            Synchronize();
         }
 
         private async Task Save_LastConnetDate()

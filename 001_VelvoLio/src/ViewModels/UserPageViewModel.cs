@@ -45,7 +45,7 @@ namespace VelvoLio.ViewModels
                 JDB.group_1 = employeedb_tbl[i].group_1;
                 JDB.group_2 = employeedb_tbl[i].group_2;
                 JDB.name_dept = employeedb_tbl[i].name_dept;
-                JDB.department_1 = employeedb_tbl[i].id;
+                JDB.department_1 = employeedb_tbl[i].department_1;
 
                 JDB.perm = employeedb_tbl[i].perm;
                 JDB.cost_center = employeedb_tbl[i].cost_center;
@@ -105,6 +105,15 @@ namespace VelvoLio.ViewModels
                             team = results.employees.team,
                             shift = results.employees.shift,
                             building = results.employees.building,
+                            fix_variable = results.employees.fix_variable,
+                            offline_online = results.employees.offline_online,
+                            group_1 = results.employees.group_1,
+                            group_2 = results.employees.group_2,
+                            name_dept = results.employees.name_dept,
+                            department_1 = results.employees.department_1,
+                            perm = results.employees.perm,
+                            cost_center = results.employees.cost_center,
+                            msg = results.employees.msg,
                         };
                         LocalDBHelpers<Models.LocalDB.Employee_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Employee_tbl>();
                         await localDB.deleteEmployee();

@@ -68,7 +68,7 @@ namespace VelvoLio.Views
                     emp1.group_1 = item.group_1;
                     emp1.group_2 = item.group_2;
                     emp1.name_dept = item.name_dept;
-                    emp1.department_1 = item.id;
+                    emp1.department_1 = item.department_1;
                     emp1.perm = item.perm;
                     emp1.cost_center = item.cost_center;
                     emp1.msg = item.msg;

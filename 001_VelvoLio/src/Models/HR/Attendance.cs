@@ -10,6 +10,7 @@ namespace VelvoLio.Models.HR
         /// Binds the JSON key with this exact spelling; renaming it leaves the list null.
         /// </summary>
         public Attendaceitemlist[] attendaceItemList { get; set; }
+        public string summListHours { get; set; }
     }
 
     public class Attendaceitemlist

@@ -9,7 +9,8 @@ namespace VelvoLio.ViewModels.HR
 {
     public class AttendanceViewModel 
     {
-       
+        public Attendance attendanceList { get; set; }
+
         private string _uri = Constants.URL.getAttendace;
         public async Task<Attendance> GetAttendace(string initDate,string endDate)
         {

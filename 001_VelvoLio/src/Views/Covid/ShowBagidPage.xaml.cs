@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using VelvoLio.Helpers;
 using VelvoLio.ViewModels;
+using MultiLanguage = VelvoLio.Helpers.MultiLanguage;
 
 namespace VelvoLio.Views.Covid
 {

@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 using VelvoLio.Helpers;
 using VelvoLio.Views.System;
 using System.Threading.Tasks;
+using MultiLanguage = VelvoLio.Helpers.MultiLanguage;
 
 namespace VelvoLio.Views.HR
 {

@@ -10,6 +10,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using MultiLanguage = VelvoLio.Helpers.MultiLanguage;
 
 namespace VelvoLio.Views.Menu
 {

@@ -170,7 +170,7 @@ namespace VelvoLio.Views.System
             for (int i = 0; i < asd.Count; i++)
             {
                 phone = asd[i].EMP_PHONE;
-                contactname = asd[i].NAME_CONT;
+                contactname = asd[i].PRETTYNAME;
                 contactphone = asd[i].CON_PHONE;
                 relatioshift = asd[i].RELATIONSHIP;
 

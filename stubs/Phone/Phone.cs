@@ -181,10 +181,15 @@ namespace Phone
             }
         }
 
+        // The app is closed: its pages go, its timers stop.
         public void Dispose()
         {
             platform.StopTimers();
-            Run(() => PopupNavigation.Instance.PopAllAsync());
+            Run(() =>
+            {
+                PopupNavigation.Instance.PopAllAsync();
+                shownPage?.SendDisappearing();
+            });
             main.Stop();
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             Launcher.Opened -= OnLaunched;

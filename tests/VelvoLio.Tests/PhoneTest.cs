@@ -23,6 +23,7 @@ namespace VelvoLio.Tests
     public abstract class PhoneTest : IAsyncLifetime
     {
         readonly string database = Path.Combine(Path.GetTempPath(), $"velvolio-{Guid.NewGuid():N}.db3");
+        protected string DatabasePath => database;
         protected Portal Portal { get; private set; }
         protected Phone.Phone Phone { get; private set; }
 

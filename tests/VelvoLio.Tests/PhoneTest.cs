@@ -41,6 +41,7 @@ namespace VelvoLio.Tests
             Phone.Dispose();
             await Portal.DisposeAsync();
             File.Delete(database);
+            Assert.Empty(Phone.Crashes);
         }
 
         Phone.Phone NewPhone() => new Phone.Phone(Portal.Address, new CultureInfo("en-US")) { Log = null };
@@ -99,6 +100,11 @@ namespace VelvoLio.Tests
 
         protected string Showing() => $"the phone shows {Phone.Shown?.GetType().Name}; alerts [{string.Join("; ", Phone.Alerts)}]; " +
             $"toasts [{string.Join("; ", Phone.Toasts)}]; crashes [{string.Join("; ", Phone.Crashes)}]";
+
+        static readonly System.Resources.ResourceManager Resources = new("VelvoLio.Resources.Resource", typeof(App).Assembly);
+
+        // The text that the XAML's Translate extension shows for this key.
+        protected static string Translate(string key, string language = "en-US") => Resources.GetString(key, new CultureInfo(language));
 
         protected T Find<T>(Element page, string name) where T : Element => Phone.Run(() => page.FindByName<T>(name));
 

@@ -1,6 +1,4 @@
-using System.Globalization;
 using System.Linq;
-using System.Resources;
 using VelvoLio.Helpers.MultiLanguage;
 using VelvoLio.Models.LocalDB;
 using VelvoLio.Views;
@@ -83,9 +81,8 @@ namespace VelvoLio.Tests
             Tap(Phone.Run(() => Descendants(login).OfType<Image>().Single(i => (i.Source as FileImageSource)?.File == flag)));
 
             var again = WaitFor(() => Phone.Shown is Login shown && shown != login ? shown : null, "a new login");
-            var resources = new ResourceManager("VelvoLio.Resources.Resource", typeof(App).Assembly);
-            Assert.Equal(resources.GetString("EmployeerIdPlaceholder", new CultureInfo(language)), Phone.Run(() => again.FindByName<Entry>("user").Placeholder));
-            Assert.Equal(resources.GetString("Login", new CultureInfo(language)), Phone.Run(() => again.FindByName<Button>("loginbutton").Text));
+            Assert.Equal(Translate("EmployeerIdPlaceholder", language), Phone.Run(() => again.FindByName<Entry>("user").Placeholder));
+            Assert.Equal(Translate("Login", language), Phone.Run(() => again.FindByName<Button>("loginbutton").Text));
         }
 
         [Fact]

@@ -156,7 +156,7 @@ namespace Phone
         {
             if (page == null)
                 return null;
-            page.IsPlatformEnabled = true;
+            page.IsPlatformEnabled = true; // as a renderer does: the page's alerts now go out
             bool first = watched.Add(page);
             switch (page)
             {

@@ -22,7 +22,7 @@ namespace VelvoLio.Tests
             Restart();
 
             var menu = WaitShown<MenuItemPage>();
-            Assert.Equal("1001", Phone.Run(() => App.UserEmployee.employees.id));
+            Assert.Equal(("1001", "D01"), Phone.Run(() => (App.UserEmployee.employees.id, App.UserEmployee.employees.department_1)));
             Assert.IsType<AnunciosSubMenuPage>(Phone.Run(() => ((NavigationPage)menu.Detail).RootPage));
         }
 

@@ -12,7 +12,7 @@ namespace Phone
         public static void Main()
         {
             var server = new Uri(Environment.GetEnvironmentVariable("VELVOLIO_SERVER") ?? "http://127.0.0.1:5080");
-            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "VelvoLio");
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "VelvoLio");
             Directory.CreateDirectory(folder);
 
             using var stopped = new ManualResetEventSlim();

@@ -219,11 +219,12 @@ namespace VelvoLio
 
                         };
                         HttpHelper<AttendanceSymptoms> httpHelper = new HttpHelper<AttendanceSymptoms>();
-                        await httpHelper.PostSymtoms(popSymtom);
+                        if (await httpHelper.PostSymtoms(popSymtom) != 200)
+                            return;
 
                     }
-                    // This runs only after every report was posted. If any post throws, the catch
-                    // skips it and the whole queue stays stored for the next attempt.
+                    // This runs only after every report was posted. If any post fails, the whole
+                    // queue stays stored for the next attempt.
                     await localDB.deleteAttendanceSymptoms();
                 }
                 catch
@@ -243,11 +244,10 @@ namespace VelvoLio
 
                 foreach (ScanLocation_tbl item in scanLocations)
                 {
-                    await Send_Scan(item.Location);
-
-                    // Rows are removed one at a time, so if the loop stops early, only the rows
-                    // not yet reached remain queued.
-                    await localDB.Delete(item);
+                    // Rows are removed one at a time once sent, so a scan that is not sent, or
+                    // that the loop does not reach, stays queued.
+                    if (await Send_Scan(item.Location))
+                        await localDB.Delete(item);
 
                 }
 
@@ -257,16 +257,16 @@ namespace VelvoLio
 
         }
 
-        public async Task Send_Scan(string location)
+        public async Task<bool> Send_Scan(string location)
         {
             try
             {
                 HttpHelper<ScanLocation> httpHelper = new HttpHelper<ScanLocation>();
-                await httpHelper.PostLocation(location);
+                return await httpHelper.PostLocation(location) != null;
             }
             catch
             {
-
+                return false;
             }
 
         }

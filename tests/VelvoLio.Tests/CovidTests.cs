@@ -54,6 +54,13 @@ namespace VelvoLio.Tests
             Assert.Equal(("1001", "On-site", "Cough / Tos,", "37.5", "0", Today),
                 ((string)report["employees_id"], (string)report["location"], (string)report["notes"], (string)report["temperature"], (string)report["no_thermometer"], (string)report["report_date"]));
             Assert.Contains(Languages.DataSaved, Phone.Toasts);
+
+            // A second report without moving the slider takes the temperature it shows.
+            Click(page, "onSite");
+            Tap(Symptom(page, "Cough / Tos"));
+            Click(page, "saveTemp");
+            WaitFor(() => Received("reports").Count == 2, "the second report");
+            Assert.Equal("37.5", (string)Received("reports")[1]["temperature"]);
         }
 
         [Fact]
@@ -160,15 +167,19 @@ namespace VelvoLio.Tests
             Assert.Equal("Cafeteria", (string)Received("scans")[0]["location"]);
         }
 
-        [Fact]
-        public void ScanLocation_InvalidCode_IsRefused()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ScanLocation_InvalidCode_IsRefused(bool online)
         {
             OpenScanner(StartLoggedIn());
+            Phone.Online = online;
 
             Phone.Scan("hello");
 
             WaitFor(() => Phone.Alerts.Contains(new Phone.Alert(Languages.Warning, "Escane un codigo QR valido / Scann a valid QR")), "the invalid QR alert");
             Assert.Empty(Received("scans"));
+            Assert.Empty(Stored<ScanLocation_tbl>());
         }
 
         [Theory]
@@ -214,8 +225,8 @@ namespace VelvoLio.Tests
             Assert.Equal(Color.Red, Phone.Run(() => page.FindByName<Label>("accesoColor").BackgroundColor));
         }
 
-        [Fact]
-        public void Sync_WhileRunning_SendsTheQueuedReportAndScanWhenTheNetworkIsBack()
+        // Offline, a report and a scan are queued.
+        MenuItemPage QueueReportAndScan()
         {
             var menu = StartLoggedIn();
             Phone.Online = false;
@@ -231,6 +242,13 @@ namespace VelvoLio.Tests
             WaitFor(() => Stored<ScanLocation_tbl>().Count == 1, "the queued scan");
             Phone.Run(() => scanner.Navigation.PopAsync());
             WaitShown<CovidSubMenuPage>();
+            return menu;
+        }
+
+        [Fact]
+        public void Sync_WhileRunning_SendsTheQueuedReportAndScanWhenTheNetworkIsBack()
+        {
+            QueueReportAndScan();
             Assert.False(Phone.Run(() => App.isNetworkConnted));
 
             Phone.Online = true;
@@ -239,6 +257,31 @@ namespace VelvoLio.Tests
             Assert.True(Phone.Run(() => App.isNetworkConnted));
             WaitFor(() => Stored<AttendanceSymptoms_tbl>().Count == 0 && Stored<ScanLocation_tbl>().Count == 0, "the queue emptied");
             Assert.Equal("Fever / Fiebre,", (string)Received("reports")[0]["notes"]);
+        }
+
+        [Fact]
+        public void Sync_PortalUnreachable_KeepsTheQueueUntilItIsSent()
+        {
+            QueueReportAndScan();
+            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://" + closed.LocalEndpoint);
+            closed.Stop();
+            using (var db = new SQLite.SQLiteConnection(DatabasePath))
+                db.DeleteAll<LastConnect_tbl>();
+
+            Phone.Online = true;
+            Phone.Resume();
+
+            WaitFor(() => Stored<LastConnect_tbl>().Count == 1, "a synchronisation");
+            Assert.Single(Stored<AttendanceSymptoms_tbl>());
+            Assert.Single(Stored<ScanLocation_tbl>());
+
+            System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy(Portal.Address);
+            Phone.Resume();
+            WaitFor(() => Stored<AttendanceSymptoms_tbl>().Count == 0 && Stored<ScanLocation_tbl>().Count == 0, "the queue sent");
+            Assert.NotEmpty(Received("reports"));
+            Assert.NotEmpty(Received("scans"));
         }
     }
 }

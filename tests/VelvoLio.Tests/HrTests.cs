@@ -46,13 +46,13 @@ namespace VelvoLio.Tests
         }
 
         [Fact]
-        public void Vacations_NoRows_WarnsAndShowsNoDays()
+        public void Vacations_NoRows_ShowNoDays()
         {
-            var page = OpenHr<VacationPage>(StartLoggedIn("1002", "velvo2"), Languages.Vacations);
+            var page = OpenHr<VacationPage>(StartLoggedIn("1002", "velvo+2"), Languages.Vacations);
 
-            WaitFor(() => Phone.Alerts.Contains(new Phone.Alert(Languages.Warning, Languages.ConnectionInternet)), "the warning");
-            Assert.Equal("", Text(page, "totaldeDias"));
+            WaitFor(() => Text(page, "totaldeDias") == "0", "no days");
             Assert.Empty(Items(page, "WeatherForecastList"));
+            Assert.Empty(Phone.Alerts);
         }
 
         [Fact]

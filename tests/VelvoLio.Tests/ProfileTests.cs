@@ -120,6 +120,23 @@ namespace VelvoLio.Tests
         }
 
         [Fact]
+        public void Announcements_CarouselTurnsOnlyWhileShown()
+        {
+            StartLoggedIn();
+            var page = WaitShown<AnunciosSubMenuPage>();
+            var carousel = Find<CarouselView>(page, "announcementsCarousel");
+            WaitFor(() => carousel.ItemsSource != null, "the images");
+
+            Tap(Phone.Run(() => Descendants(page).OfType<Image>().Single(i => (i.Source as FileImageSource)?.File == "QR")));
+            var scan = WaitShown<ScanLocationPage>();
+            System.Threading.Thread.Sleep(11000);
+            Assert.Equal(0, Phone.Run(() => carousel.Position));
+
+            Phone.Run(() => scan.Navigation.PopAsync());
+            WaitFor(() => carousel.Position == 1, "the carousel turning again", 12);
+        }
+
+        [Fact]
         public void Announcements_QrButton_OpensTheScanPage()
         {
             StartLoggedIn();

@@ -63,10 +63,33 @@ namespace VelvoLio.Tests
             Phone.Resume();
             Phone.Run(() => Application.Current.MainPage = new NavigationPage(new Login()));
 
-            LogIn("1001", "anything");
+            LogIn("1001", "velvo1");
 
             WaitShown<MenuItemPage>();
             Assert.Equal(online, Phone.Run(() => Newtonsoft.Json.JsonConvert.SerializeObject(App.UserEmployee.employees)));
+        }
+
+        [Theory]
+        [InlineData("1002", "velvo1")]
+        [InlineData("1001", "wrong")]
+        public void Login_Offline_OtherNumberOrWrongPassword_IsRefused(string user, string password)
+        {
+            StartLoggedIn();
+            Phone.Online = false;
+            Phone.Resume();
+            Phone.Run(() => Application.Current.MainPage = new NavigationPage(new Login()));
+
+            LogIn(user, password);
+
+            var login = WaitShown<Login>();
+            WaitFor(() => Text(login, "ErrorMsg") == Languages.UserNotFound, "the refusal");
+            Assert.Null(Phone.Run(() => App.UserEmployee));
+        }
+
+        [Fact]
+        public void Login_Online_PasswordWithAPlusSign_LogsIn()
+        {
+            StartLoggedIn("1002", "velvo+2");
         }
 
         [Theory]

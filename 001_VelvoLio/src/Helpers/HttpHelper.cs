@@ -14,14 +14,16 @@ namespace VelvoLio.Helpers
     {
         public async Task<T> GetRestServiceDataAsync(string serviceAddress)
         {
-            var client = new HttpClient();
-            client.BaseAddress = new Uri(serviceAddress);
+            using (var client = new HttpClient())
+            {
+                client.BaseAddress = new Uri(serviceAddress);
 
-            var response = await client.GetAsync(client.BaseAddress);
-            response.EnsureSuccessStatusCode();
+                var response = await client.GetAsync(client.BaseAddress);
+                response.EnsureSuccessStatusCode();
 
-            var content = await response.Content.ReadAsStringAsync();
-            return JsonConvert.DeserializeObject<T>(content);
+                var content = await response.Content.ReadAsStringAsync();
+                return JsonConvert.DeserializeObject<T>(content);
+            }
          }
 
         public async Task<ScanLocation> PostLocation(string url)
@@ -32,13 +34,13 @@ namespace VelvoLio.Helpers
                 using (var client = new HttpClient())
                 {
                     client.BaseAddress = new Uri(link);
-                    HttpResponseMessage messge = client.GetAsync(url).Result;
+                    HttpResponseMessage messge = await client.GetAsync(url);
                     if(messge.IsSuccessStatusCode)
                     {
                         string data = await messge.Content.ReadAsStringAsync();
                         try
                         {
-                            return  JsonConvert.DeserializeObject<ScanLocation>(data);
+                            return  JsonConvert.DeserializeObject<ScanLocation>(data) ?? new ScanLocation();
                         }
                         catch
                         {
@@ -46,11 +48,11 @@ namespace VelvoLio.Helpers
                         }
                     }
                 }
-                return new ScanLocation();
+                return null;
             }
             catch 
             {
-                return new ScanLocation();
+                return null;
             }
         }
 
@@ -78,6 +80,7 @@ namespace VelvoLio.Helpers
                 {
                     var content = new FormUrlEncodedContent(values);
                     var response = await client.PostAsync(url, content);
+                    response.EnsureSuccessStatusCode();
                     var responseString = await response.Content.ReadAsStringAsync();
                 }
                 return 200;
@@ -110,6 +113,7 @@ namespace VelvoLio.Helpers
                     {
                     var content = new FormUrlEncodedContent(values);
                     var response = await client.PostAsync(url, content);
+                    response.EnsureSuccessStatusCode();
                     var responseString = await response.Content.ReadAsStringAsync();
                     }
                 }
@@ -150,6 +154,7 @@ namespace VelvoLio.Helpers
                     var content = new StringContent(json.ToString(), Encoding.UTF8, "application/json");
 
                     var response = await client.PostAsync(url, content);
+                    response.EnsureSuccessStatusCode();
                     var responseString = await response.Content.ReadAsStringAsync();
                 }
                 return 200;

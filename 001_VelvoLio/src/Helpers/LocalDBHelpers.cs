@@ -119,7 +119,7 @@ namespace VelvoLio.Helpers
 
         public async Task<int> getSymptomsCount()
         {
-            return await database.Table<AttendanceSymptoms_tbl>().CountAsync();
+            return await database.Table<Symptoms_tbl>().CountAsync();
         }
 
         public Task<int> SaveSymptomsTable(Symptoms_tbl symptom)

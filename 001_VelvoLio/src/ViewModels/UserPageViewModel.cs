@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
@@ -20,14 +21,15 @@ namespace VelvoLio.ViewModels
 
         }
 
-        public async Task LoginOffline()
+        public async Task LoginOffline(string userID, string ppp)
         {
             LocalDBHelpers<Models.LocalDB.Employee_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Employee_tbl>();
             List<Models.LocalDB.Employee_tbl> employeedb_tbl = await localDB.getActualEmployee();
             var JDB = new Employee();
             for (int i = 0; i < employeedb_tbl.Count; i++)
             {
-
+                if (employeedb_tbl[i].id != userID || !PasswordMatches(ppp, employeedb_tbl[i].password_hash))
+                    continue;
                 JDB.id = employeedb_tbl[i].id;
                 JDB.name = employeedb_tbl[i].name;
                 JDB.departamento = employeedb_tbl[i].departamento;
@@ -77,7 +79,7 @@ namespace VelvoLio.ViewModels
         {
             try
             {
-                String url = "http://hr-portal.example/andon/v2/?c=Employees&m=view&id=" + userID + "&ppp=" + ppp + "&_data=json";
+                String url = "http://hr-portal.example/andon/v2/?c=Employees&m=view&id=" + Uri.EscapeDataString(userID) + "&ppp=" + Uri.EscapeDataString(ppp) + "&_data=json";
 
                 HttpHelper<UserData> large_helper = new HttpHelper<UserData>();
                 var results = await large_helper.GetRestServiceDataAsync(url);
@@ -114,6 +116,7 @@ namespace VelvoLio.ViewModels
                             perm = results.employees.perm,
                             cost_center = results.employees.cost_center,
                             msg = results.employees.msg,
+                            password_hash = PasswordHash(ppp),
                         };
                         LocalDBHelpers<Models.LocalDB.Employee_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Employee_tbl>();
                         await localDB.deleteEmployee();
@@ -169,6 +172,19 @@ namespace VelvoLio.ViewModels
                 App.UserEmployee = null;
             }
         }
+
+        // The password is kept only as a salted PBKDF2 hash, "salt:hash" in base 64, for the offline login.
+        static string PasswordHash(string ppp, byte[] salt = null)
+        {
+            if (salt == null)
+                using (var random = RandomNumberGenerator.Create())
+                    random.GetBytes(salt = new byte[16]);
+            using (var pbkdf2 = new Rfc2898DeriveBytes(ppp, salt, 10000))
+                return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(pbkdf2.GetBytes(20));
+        }
+
+        static bool PasswordMatches(string ppp, string hash) =>
+            hash != null && PasswordHash(ppp, Convert.FromBase64String(hash.Split(':')[0])) == hash;
 
         public async Task destroyLogin()
         {

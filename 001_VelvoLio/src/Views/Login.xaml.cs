@@ -46,7 +46,7 @@ namespace VelvoLio.Views
             }
             else
             {
-                await ViewModel.LoginOffline();
+                await ViewModel.LoginOffline(user.Text.Trim(), pass.Text.Trim().ToUpper());
             }
             if (App.UserEmployee == null)
             {

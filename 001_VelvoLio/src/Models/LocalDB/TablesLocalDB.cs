@@ -80,6 +80,7 @@ namespace VelvoLio.Models.LocalDB
         public string perm { get; set; }
         public string cost_center { get; set; }
         public string msg { get; set; }
+        public string password_hash { get; set; }
     }
 
     public class LastConnect_tbl

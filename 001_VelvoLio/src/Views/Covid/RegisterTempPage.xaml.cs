@@ -146,7 +146,7 @@ namespace VelvoLio.Views.Covid
             DependencyService.Get<IMessageAlert>().LongAlert(Languages.DataSaved);
 
             symtompsListSelect = "";
-            currentTemperature = "";
+            currentTemperature = temperature.Value.ToString("0.0");
             locationReturn = "";
             onSite.BackgroundColor = Color.FromHex("#E7FAD9");
             remote.BackgroundColor = Color.FromHex("#E7FAD9");

@@ -75,7 +75,9 @@ namespace VelvoLio.Views.Covid
             }
             else
             {
-                await Send_Scan(await build_url(url));
+                string location = await build_url(url);
+                if (location != "")
+                    await Send_Scan(location);
             }
         }
 
@@ -85,26 +87,34 @@ namespace VelvoLio.Views.Covid
             {
                 Location = await build_url(url),
             };
+            if (model.Location == "")
+                return;
 
             LocalDBHelpers<ScanLocation_tbl> localDB = new LocalDBHelpers<ScanLocation_tbl>();
             await localDB.Save(model);
         }
 
-        public async Task Send_Scan(string location)
+        public async Task<bool> Send_Scan(string location)
         {
             HttpHelper<ScanLocation> http = new HttpHelper<ScanLocation>();
-            await http.PostLocation(location);
+            return await http.PostLocation(location) != null;
         }
 
+        // Set while the queued scans are being sent, so that a second connectivity event sends none twice.
+        bool sendingQueue;
 
         private async void Send_Scan_LocalDB()
         {
+            if (sendingQueue)
+                return;
+            sendingQueue = true;
             LocalDBHelpers<ScanLocation_tbl> localDB = new LocalDBHelpers<ScanLocation_tbl>();
             foreach (var item in await localDB.Read())
             {
-                await Send_Scan(item.Location);
-                await localDB.Delete(item);
+                if (await Send_Scan(item.Location))
+                    await localDB.Delete(item);
             }
+            sendingQueue = false;
         }
 
         async Task<string> build_url(string url)

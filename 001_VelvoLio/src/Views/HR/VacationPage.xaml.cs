@@ -44,7 +44,7 @@ namespace VelvoLio.Views.HR
                     VacationList.Add(h);
                 }
                 WeatherForecastList.ItemsSource = VacationList;
-                var test = VacationList.Select(t => t.Temp).Last();
+                var test = VacationList.Select(t => t.Temp).LastOrDefault() ?? "0";
                 totaldeDias.Text = test.ToString();
 
                 this.Indicator.IsEnabled = false;

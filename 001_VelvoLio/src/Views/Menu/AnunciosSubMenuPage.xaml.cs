@@ -36,14 +36,34 @@ namespace VelvoLio.Views.Menu
             currentItemPosition = e.CurrentPosition;
         }
 
+        // The carousel turns only while the page is shown: its timer ends when it is not, and
+        // starts again when it comes back.
+        bool shown, ticking;
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            shown = true;
+            startClock();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            shown = false;
+        }
+
         private void startClock()
         {
-            if (images != null && images.Count > 0)
+            if (images != null && images.Count > 0 && !ticking)
             {
                 try
                 {
+                    ticking = true;
                     Device.StartTimer(new TimeSpan(0, 0, 10), () =>
                     {
+                        if (!shown)
+                            return ticking = false;
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             if (images.Count - 1 == currentItemPosition)

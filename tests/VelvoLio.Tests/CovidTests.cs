@@ -226,7 +226,7 @@ namespace VelvoLio.Tests
         }
 
         // Offline, a report and a scan are queued.
-        MenuItemPage QueueReportAndScan()
+        void QueueReportAndScan()
         {
             var menu = StartLoggedIn();
             Phone.Online = false;
@@ -242,7 +242,6 @@ namespace VelvoLio.Tests
             WaitFor(() => Stored<ScanLocation_tbl>().Count == 1, "the queued scan");
             Phone.Run(() => scanner.Navigation.PopAsync());
             WaitShown<CovidSubMenuPage>();
-            return menu;
         }
 
         [Fact]

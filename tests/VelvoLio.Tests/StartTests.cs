@@ -54,14 +54,20 @@ namespace VelvoLio.Tests
             Assert.Empty(Stored<Employee_tbl>());
         }
 
-        [Fact]
-        public void Login_Offline_FromTheStoredEmployee_ReachesTheMenuWithTheSameEmployee()
+        // Logged in once online, then offline on a new login page.
+        void StartOfflineOnLogin()
         {
             StartLoggedIn();
-            var online = Phone.Run(() => Newtonsoft.Json.JsonConvert.SerializeObject(App.UserEmployee.employees));
             Phone.Online = false;
             Phone.Resume();
             Phone.Run(() => Application.Current.MainPage = new NavigationPage(new Login()));
+        }
+
+        [Fact]
+        public void Login_Offline_FromTheStoredEmployee_ReachesTheMenuWithTheSameEmployee()
+        {
+            StartOfflineOnLogin();
+            var online = Phone.Run(() => Newtonsoft.Json.JsonConvert.SerializeObject(App.UserEmployee.employees));
 
             LogIn("1001", "velvo1");
 
@@ -74,10 +80,7 @@ namespace VelvoLio.Tests
         [InlineData("1001", "wrong")]
         public void Login_Offline_OtherNumberOrWrongPassword_IsRefused(string user, string password)
         {
-            StartLoggedIn();
-            Phone.Online = false;
-            Phone.Resume();
-            Phone.Run(() => Application.Current.MainPage = new NavigationPage(new Login()));
+            StartOfflineOnLogin();
 
             LogIn(user, password);
 

@@ -21,68 +21,68 @@ namespace VelvoLio.ViewModels
 
         }
 
-        public async Task LoginOffline(string userID, string ppp)
+        public async Task LoginOffline(string userID, string password)
         {
             LocalDBHelpers<Models.LocalDB.Employee_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Employee_tbl>();
             List<Models.LocalDB.Employee_tbl> employeedb_tbl = await localDB.getActualEmployee();
-            var JDB = new Employee();
+            var employee = new Employee();
             for (int i = 0; i < employeedb_tbl.Count; i++)
             {
-                if (employeedb_tbl[i].id != userID || !PasswordMatches(ppp, employeedb_tbl[i].password_hash))
+                if (employeedb_tbl[i].id != userID || !PasswordMatches(password, employeedb_tbl[i].password_hash))
                     continue;
-                JDB.id = employeedb_tbl[i].id;
-                JDB.name = employeedb_tbl[i].name;
-                JDB.departamento = employeedb_tbl[i].departamento;
-                JDB.puesto = employeedb_tbl[i].puesto;
-                JDB.supervisor = employeedb_tbl[i].supervisor;
-                JDB.clase = employeedb_tbl[i].clase;
-                JDB.supervisor_num__employees_id = employeedb_tbl[i].supervisor_num__employees_id;
-                JDB.site = employeedb_tbl[i].site;
-                JDB.team = employeedb_tbl[i].team;
-                JDB.shift = employeedb_tbl[i].shift;
-                JDB.building = employeedb_tbl[i].building;
+                employee.id = employeedb_tbl[i].id;
+                employee.name = employeedb_tbl[i].name;
+                employee.departamento = employeedb_tbl[i].departamento;
+                employee.puesto = employeedb_tbl[i].puesto;
+                employee.supervisor = employeedb_tbl[i].supervisor;
+                employee.clase = employeedb_tbl[i].clase;
+                employee.supervisor_num__employees_id = employeedb_tbl[i].supervisor_num__employees_id;
+                employee.site = employeedb_tbl[i].site;
+                employee.team = employeedb_tbl[i].team;
+                employee.shift = employeedb_tbl[i].shift;
+                employee.building = employeedb_tbl[i].building;
 
-                JDB.fix_variable = employeedb_tbl[i].fix_variable;
-                JDB.offline_online = employeedb_tbl[i].offline_online;
-                JDB.group_1 = employeedb_tbl[i].group_1;
-                JDB.group_2 = employeedb_tbl[i].group_2;
-                JDB.name_dept = employeedb_tbl[i].name_dept;
-                JDB.department_1 = employeedb_tbl[i].department_1;
+                employee.fix_variable = employeedb_tbl[i].fix_variable;
+                employee.offline_online = employeedb_tbl[i].offline_online;
+                employee.group_1 = employeedb_tbl[i].group_1;
+                employee.group_2 = employeedb_tbl[i].group_2;
+                employee.name_dept = employeedb_tbl[i].name_dept;
+                employee.department_1 = employeedb_tbl[i].department_1;
 
-                JDB.perm = employeedb_tbl[i].perm;
-                JDB.cost_center = employeedb_tbl[i].cost_center;
-                JDB.msg = employeedb_tbl[i].msg;
+                employee.perm = employeedb_tbl[i].perm;
+                employee.cost_center = employeedb_tbl[i].cost_center;
+                employee.msg = employeedb_tbl[i].msg;
             }
-            if (JDB.id == null)
+            if (employee.id == null)
             {
                 App.UserEmployee = null;
             }
             else
             {
                 App.UserEmployee = new UserData();
-                App.UserEmployee.employees = JDB;
+                App.UserEmployee.employees = employee;
                 var list_getBus = await localDB.ReadBus();
                 foreach (var item in list_getBus)
                 {
-                    var BUSDB = new Bus_Status()
+                    var busStatus = new Bus_Status()
                     {
                         code = item.code,
                         title = item.title,
                         msg = item.message
                     };
-                    App.UserEmployee.bus_status = BUSDB;
+                    App.UserEmployee.bus_status = busStatus;
                 }
             }
         }
 
-        public async Task Login(string userID, string ppp)
+        public async Task Login(string userID, string password)
         {
             try
             {
-                String url = "http://hr-portal.example/andon/v2/?c=Employees&m=view&id=" + Uri.EscapeDataString(userID) + "&ppp=" + Uri.EscapeDataString(ppp) + "&_data=json";
+                String url = "http://hr-portal.example/andon/v2/?c=Employees&m=view&id=" + Uri.EscapeDataString(userID) + "&ppp=" + Uri.EscapeDataString(password) + "&_data=json";
 
-                HttpHelper<UserData> large_helper = new HttpHelper<UserData>();
-                var results = await large_helper.GetRestServiceDataAsync(url);
+                HttpHelper<UserData> httpHelper = new HttpHelper<UserData>();
+                var results = await httpHelper.GetRestServiceDataAsync(url);
 
                 if (results.employees != null)
                 {
@@ -116,7 +116,7 @@ namespace VelvoLio.ViewModels
                             perm = results.employees.perm,
                             cost_center = results.employees.cost_center,
                             msg = results.employees.msg,
-                            password_hash = PasswordHash(ppp),
+                            password_hash = PasswordHash(password),
                         };
                         LocalDBHelpers<Models.LocalDB.Employee_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Employee_tbl>();
                         await localDB.deleteEmployee();
@@ -174,17 +174,17 @@ namespace VelvoLio.ViewModels
         }
 
         // The password is kept only as a salted PBKDF2 hash, "salt:hash" in base 64, for the offline login.
-        static string PasswordHash(string ppp, byte[] salt = null)
+        static string PasswordHash(string password, byte[] salt = null)
         {
             if (salt == null)
                 using (var random = RandomNumberGenerator.Create())
                     random.GetBytes(salt = new byte[16]);
-            using (var pbkdf2 = new Rfc2898DeriveBytes(ppp, salt, 10000))
+            using (var pbkdf2 = new Rfc2898DeriveBytes(password, salt, 10000))
                 return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(pbkdf2.GetBytes(20));
         }
 
-        static bool PasswordMatches(string ppp, string hash) =>
-            hash != null && PasswordHash(ppp, Convert.FromBase64String(hash.Split(':')[0])) == hash;
+        static bool PasswordMatches(string password, string hash) =>
+            hash != null && PasswordHash(password, Convert.FromBase64String(hash.Split(':')[0])) == hash;
 
         public async Task destroyLogin()
         {

@@ -46,37 +46,37 @@ namespace VelvoLio.Views
         {
             LocalDBHelpers<VelvoLio.Models.LocalDB.Employee_tbl> localDB = new LocalDBHelpers<VelvoLio.Models.LocalDB.Employee_tbl>();
             var emp = await localDB.getActualEmployee();
-            Employee emp1 = new Employee();
+            Employee employee = new Employee();
            
             if(emp.Count > 0)
             {
                 foreach (var item in emp)
                 {
-                    emp1.id = item.id;
-                    emp1.name = item.name;
-                    emp1.departamento = item.departamento;
-                    emp1.puesto = item.puesto;
-                    emp1.supervisor = item.supervisor;
-                    emp1.clase = item.clase;
-                    emp1.supervisor_num__employees_id = item.supervisor_num__employees_id;
-                    emp1.site = item.site;
-                    emp1.team = item.team;
-                    emp1.shift = item.shift;
-                    emp1.building = item.building;
-                    emp1.fix_variable = item.fix_variable;
-                    emp1.offline_online = item.offline_online;
-                    emp1.group_1 = item.group_1;
-                    emp1.group_2 = item.group_2;
-                    emp1.name_dept = item.name_dept;
-                    emp1.department_1 = item.department_1;
-                    emp1.perm = item.perm;
-                    emp1.cost_center = item.cost_center;
-                    emp1.msg = item.msg;
+                    employee.id = item.id;
+                    employee.name = item.name;
+                    employee.departamento = item.departamento;
+                    employee.puesto = item.puesto;
+                    employee.supervisor = item.supervisor;
+                    employee.clase = item.clase;
+                    employee.supervisor_num__employees_id = item.supervisor_num__employees_id;
+                    employee.site = item.site;
+                    employee.team = item.team;
+                    employee.shift = item.shift;
+                    employee.building = item.building;
+                    employee.fix_variable = item.fix_variable;
+                    employee.offline_online = item.offline_online;
+                    employee.group_1 = item.group_1;
+                    employee.group_2 = item.group_2;
+                    employee.name_dept = item.name_dept;
+                    employee.department_1 = item.department_1;
+                    employee.perm = item.perm;
+                    employee.cost_center = item.cost_center;
+                    employee.msg = item.msg;
                 }
 
                 App.UserEmployee = new UserData
                 {
-                    employees = emp1
+                    employees = employee
                 };
 
                 var bus = await localDB.ReadBus();

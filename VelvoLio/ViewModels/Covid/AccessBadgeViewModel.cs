@@ -22,17 +22,17 @@ namespace VelvoLio.ViewModels.Covid
         {
             LocalDBHelpers<Models.LocalDB.Symptoms_tbl> localDBsym = new LocalDBHelpers<Models.LocalDB.Symptoms_tbl>();
             DateTime LastConnect =await GetLastConnetDT();
-            TimeSpan nvenceImportantDate = DateTime.Now - LastConnect;
+            TimeSpan sinceLastConnect = DateTime.Now - LastConnect;
 
             AccessBadge accessBadge = new AccessBadge();
 
-            if (nvenceImportantDate.Days > 3)
+            if (sinceLastConnect.Days > 3)
             {
                 accessBadge.color = "danger";
                 accessBadge.title = Languages.Error; 
                 accessBadge.msg = Languages.SynchronizeInternet;
             }
-            if (nvenceImportantDate.Days <= 3)
+            if (sinceLastConnect.Days <= 3)
             {
                accessBadge.title = App.UserEmployee.bus_status.title.ToString();
                     accessBadge.msg = App.UserEmployee.bus_status.msg == null ? "" : App.UserEmployee.bus_status.msg.ToString();
@@ -47,9 +47,9 @@ namespace VelvoLio.ViewModels.Covid
         {
             string lastConnetDT = string.Empty;
             DateTime parseDT = new DateTime();
-            LocalDBHelpers<Models.LocalDB.LastConnect_tbl> localDB5 = new LocalDBHelpers<Models.LocalDB.LastConnect_tbl>();
-            List<Models.LocalDB.LastConnect_tbl> tasks = await localDB5.ReadLastConnet();
-            foreach (var item in tasks.ToList())
+            LocalDBHelpers<Models.LocalDB.LastConnect_tbl> localDB = new LocalDBHelpers<Models.LocalDB.LastConnect_tbl>();
+            List<Models.LocalDB.LastConnect_tbl> lastConnects = await localDB.ReadLastConnet();
+            foreach (var item in lastConnects.ToList())
             {
                 lastConnetDT = item.lastConnet_dt;
             }

@@ -109,7 +109,7 @@ namespace VelvoLio.ViewModels.Covid
             }
             if (App.isNetworkConnted)
             {
-                var caracter = new AttendanceSymptoms
+                var symptomsReport = new AttendanceSymptoms
                 {
                     employee_id = App.UserEmployee.employees.id,
                     remember_me = "on",
@@ -122,11 +122,11 @@ namespace VelvoLio.ViewModels.Covid
                 };
 
                 var post_Symptom = new HttpHelper<AttendanceSymptoms>();
-                await post_Symptom.PostSymtoms(caracter);
+                await post_Symptom.PostSymtoms(symptomsReport);
             }
             else
             {
-                var AttendanceSymptoms = new Models.LocalDB.AttendanceSymptoms_tbl
+                var symptomsReport = new Models.LocalDB.AttendanceSymptoms_tbl
                 {
                      employee_id = App.UserEmployee.employees.id,
                     remember_me = "on",
@@ -138,7 +138,7 @@ namespace VelvoLio.ViewModels.Covid
                     no_thermometer = thermomether,
                 };
                 LocalDBHelpers<Models.LocalDB.AttendanceSymptoms_tbl> localDB = new LocalDBHelpers<Models.LocalDB.AttendanceSymptoms_tbl>();
-                await localDB.SaveAttendaceSymtoms(AttendanceSymptoms);
+                await localDB.SaveAttendaceSymtoms(symptomsReport);
             }
 
 

@@ -43,10 +43,10 @@ namespace VelvoLio.ViewModels.HR
                 try
                 {
 
-                    var tsrequest = await GetAttendace("", "");
-                    for (var i = 0; i < tsrequest.attendaceItemList.Length; i++)
+                    var attendance = await GetAttendace("", "");
+                    for (var i = 0; i < attendance.attendaceItemList.Length; i++)
                     {
-                        Data.Add(tsrequest.attendaceItemList[i]);
+                        Data.Add(attendance.attendaceItemList[i]);
                     }
 
                 }

@@ -46,7 +46,7 @@ namespace VelvoLio.ViewModels.HR
             try
             {
                 var post_Letter = new HttpHelper<Letter>();
-                var caracter = new Letter
+                var letter = new Letter
                {
                     CB_CODIGO= Convert.ToInt32( App.UserEmployee.employees.id),
                     PRETTYNAME = App.UserEmployee.employees.name,
@@ -54,7 +54,7 @@ namespace VelvoLio.ViewModels.HR
                     DETAILS = detail
                 };
 
-                return await post_Letter.PostLetter(caracter);
+                return await post_Letter.PostLetter(letter);
             }
             catch
             {

@@ -26,31 +26,31 @@ namespace VelvoLio.ViewModels.HR
                     foreach (var item in vacationList)
                     {
 
-                        var JDBST = new Models.LocalDB.Vacation_tbl
+                        var newVacationdb = new Models.LocalDB.Vacation_tbl
                         {
                             CB_CODIGO = item.CB_CODIGO,
                             VA_FEC_INI = item.VA_FEC_INI, 
                             DIAS_TOMADOS = item.DIAS_TOMADOS,
                             DIAS_DISPONIBLES = item.DIAS_DISPONIBLES
                         };
-                        await localDB.SaveVacation(JDBST); 
+                        await localDB.SaveVacation(newVacationdb); 
                     }
                 }
                 else
                 {
                     vacationList = new List<Vacation>();
                     LocalDBHelpers<Models.LocalDB.Vacation_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Vacation_tbl>();
-                    List<Models.LocalDB.Vacation_tbl> tasks = await localDB.ReadVacation();
-                    foreach (var item in tasks.ToList())
+                    List<Models.LocalDB.Vacation_tbl> vacations = await localDB.ReadVacation();
+                    foreach (var item in vacations.ToList())
                     {
-                        var VACATION = new Vacation()
+                        var vacation = new Vacation()
                         {
                             CB_CODIGO = item.CB_CODIGO,
                             VA_FEC_INI = item.VA_FEC_INI,
                             DIAS_TOMADOS = item.DIAS_TOMADOS,
                             DIAS_DISPONIBLES = item.DIAS_DISPONIBLES 
                         };
-                        vacationList.Add(VACATION);
+                        vacationList.Add(vacation);
                     }
                      
                 }

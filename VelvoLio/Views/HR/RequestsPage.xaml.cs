@@ -64,8 +64,8 @@ namespace VelvoLio.Views.HR
                 }
                 if (String.IsNullOrEmpty(Details.Text)) {Details.Text = string.Empty;}
                 isVisibleItem(false, true);
-                var doings = await ViewModel.PostLetter(letterselected, Details.Text.Trim());
-                if (doings == 200)
+                var result = await ViewModel.PostLetter(letterselected, Details.Text.Trim());
+                if (result == 200)
                 {
                     await Navigation.PushPopupAsync(new PopupDataSaved(Languages.DataSaved, "23206-ok.json"));
                     await Task.Delay(3000);

@@ -40,12 +40,12 @@ namespace VelvoLio.Views.HR
                     DateTime.TryParse(v.VA_FEC_INI, out var date);
                     float.TryParse(v.DIAS_TOMADOS, out var number);
                     float.TryParse(v.DIAS_DISPONIBLES, out var temp);
-                    Vacations h = new Vacations() { Temp = temp.ToString(), Date = date.ToShortDateString(), Number = number.ToString() };
-                    VacationList.Add(h);
+                    Vacations vacation = new Vacations() { Temp = temp.ToString(), Date = date.ToShortDateString(), Number = number.ToString() };
+                    VacationList.Add(vacation);
                 }
                 WeatherForecastList.ItemsSource = VacationList;
-                var test = VacationList.Select(t => t.Temp).LastOrDefault() ?? "0";
-                totaldeDias.Text = test.ToString();
+                var availableDays = VacationList.Select(t => t.Temp).LastOrDefault() ?? "0";
+                totaldeDias.Text = availableDays.ToString();
 
                 this.Indicator.IsEnabled = false;
                 this.Indicator.IsRunning = false;

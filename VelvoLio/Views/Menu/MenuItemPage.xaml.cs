@@ -24,18 +24,18 @@ namespace VelvoLio.Views.Menu
             logout.Clicked += Logout_Clicked;
             
             menuList = new List<MenuItems>();
-            var page1 = new MenuItems { Title = Languages.Covid, Icon = "covid19", TargetType = typeof(CovidSubMenuPage) };
-            var page2 = new MenuItems { Title = Languages.HumanResource, Icon = "hr_96x96", TargetType = typeof(RHSubMenuPage) };
-            var page3 = new MenuItems { Title = Languages.Profile, Icon = "profile_96x96", TargetType = typeof(EmployeeProfilePage) };
-            var page4 = new MenuItems { Title = "Transporte", Icon = "transporte_96x96", TargetType = typeof(TransportSubMenuPage) };
-            var page5 = new MenuItems { Title = Languages.Announcement, Icon = "anuncios_96x96", TargetType = typeof(AnunciosSubMenuPage) };
-            var page6 = new MenuItems { Title = "Deportes", Icon = "deportes_96x96", TargetType = typeof(SportsSubMenuPage) };
-            var page7 = new MenuItems { Title = "Cafeteria", Icon = "cafeteria_96x96", TargetType = typeof(CafeteriaSubMenuPage) };
+            var covidItem = new MenuItems { Title = Languages.Covid, Icon = "covid19", TargetType = typeof(CovidSubMenuPage) };
+            var hrItem = new MenuItems { Title = Languages.HumanResource, Icon = "hr_96x96", TargetType = typeof(RHSubMenuPage) };
+            var profileItem = new MenuItems { Title = Languages.Profile, Icon = "profile_96x96", TargetType = typeof(EmployeeProfilePage) };
+            var transportItem = new MenuItems { Title = "Transporte", Icon = "transporte_96x96", TargetType = typeof(TransportSubMenuPage) };
+            var announcementItem = new MenuItems { Title = Languages.Announcement, Icon = "anuncios_96x96", TargetType = typeof(AnunciosSubMenuPage) };
+            var sportsItem = new MenuItems { Title = "Deportes", Icon = "deportes_96x96", TargetType = typeof(SportsSubMenuPage) };
+            var cafeteriaItem = new MenuItems { Title = "Cafeteria", Icon = "cafeteria_96x96", TargetType = typeof(CafeteriaSubMenuPage) };
 
-            menuList.Add(page1);
-            menuList.Add(page2);
-            menuList.Add(page3);
-            menuList.Add(page5);
+            menuList.Add(covidItem);
+            menuList.Add(hrItem);
+            menuList.Add(profileItem);
+            menuList.Add(announcementItem);
 
             Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(AnunciosSubMenuPage)));
 

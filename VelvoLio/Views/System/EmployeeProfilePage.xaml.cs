@@ -122,9 +122,9 @@ namespace VelvoLio.Views.System
                     }
                 }
             }
-            catch (Exception wer)
+            catch (Exception ex)
             {
-                DependencyService.Get<IMessageAlert>().ShortAlert("Error: " + wer.Message);
+                DependencyService.Get<IMessageAlert>().ShortAlert("Error: " + ex.Message);
             }
 
            
@@ -162,23 +162,23 @@ namespace VelvoLio.Views.System
         public async Task getLocalDBInfoAsync()
         {
             var localDB = new LocalDBHelpers<Contact_tbl>();
-            List<Contact_tbl> asd = await localDB.getContactList();
+            List<Contact_tbl> contacts = await localDB.getContactList();
 
             App.UserEmployee.contacts = new Models.Contact[1];
             Contact newContact = new Contact();
 
-            for (int i = 0; i < asd.Count; i++)
+            for (int i = 0; i < contacts.Count; i++)
             {
-                phone = asd[i].EMP_PHONE;
-                contactname = asd[i].PRETTYNAME;
-                contactphone = asd[i].CON_PHONE;
-                relatioshift = asd[i].RELATIONSHIP;
+                phone = contacts[i].EMP_PHONE;
+                contactname = contacts[i].PRETTYNAME;
+                contactphone = contacts[i].CON_PHONE;
+                relatioshift = contacts[i].RELATIONSHIP;
 
-                newContact.PRETTYNAME = asd[i].PRETTYNAME;
-                newContact.EMP_PHONE = asd[i].EMP_PHONE;
-                newContact.CON_PHONE = asd[i].CON_PHONE;
-                newContact.RELATIONSHIP = asd[i].RELATIONSHIP;
-                newContact.NAME_CONT = asd[i].NAME_CONT;
+                newContact.PRETTYNAME = contacts[i].PRETTYNAME;
+                newContact.EMP_PHONE = contacts[i].EMP_PHONE;
+                newContact.CON_PHONE = contacts[i].CON_PHONE;
+                newContact.RELATIONSHIP = contacts[i].RELATIONSHIP;
+                newContact.NAME_CONT = contacts[i].NAME_CONT;
             }
 
             App.UserEmployee.contacts[0] = newContact;

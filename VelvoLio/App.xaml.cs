@@ -176,13 +176,12 @@ namespace VelvoLio
                 {
                     // The timestamp is local time, stored as text in the device's current culture
                     // format.
-                    LastConnect_tbl lastConnect_Pop = new LastConnect_tbl
+                    LastConnect_tbl lastConnet = new LastConnect_tbl
                     {
                         lastConnet_dt = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString()
 
                     };
 
-                    LastConnect_tbl lastConnet = lastConnect_Pop;
                     LocalDBHelpers<LastConnect_tbl> localDB = new LocalDBHelpers<LastConnect_tbl>();
 
                     // Deleting before saving keeps the table to at most one last-connection row.

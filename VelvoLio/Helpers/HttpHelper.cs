@@ -30,10 +30,9 @@ namespace VelvoLio.Helpers
         {
             try
             {
-                string link = url;
                 using (var client = new HttpClient())
                 {
-                    client.BaseAddress = new Uri(link);
+                    client.BaseAddress = new Uri(url);
                     HttpResponseMessage messge = await client.GetAsync(url);
                     if(messge.IsSuccessStatusCode)
                     {
@@ -151,7 +150,7 @@ namespace VelvoLio.Helpers
 
                 using (var client = new HttpClient())
                 {
-                    var content = new StringContent(json.ToString(), Encoding.UTF8, "application/json");
+                    var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                     var response = await client.PostAsync(url, content);
                     response.EnsureSuccessStatusCode();

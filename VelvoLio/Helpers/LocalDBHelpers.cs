@@ -53,9 +53,7 @@ namespace VelvoLio.Helpers
         //To clear the information of the last login
         public Task<int> deleteEmployee()
         {
-            var delete = database.DeleteAllAsync<Employee_tbl>();
-
-            return delete;
+            return database.DeleteAllAsync<Employee_tbl>();
         }
 
 
@@ -91,9 +89,7 @@ namespace VelvoLio.Helpers
 
         public Task<int> deleteAttendanceSymptoms()       //delete all information in Attendace  Symptoms table 
         {
-            var delete =  database.DeleteAllAsync<AttendanceSymptoms_tbl>();
-
-            return delete;
+            return database.DeleteAllAsync<AttendanceSymptoms_tbl>();
         }
 
         public Task<int> SaveAttendaceSymtoms(AttendanceSymptoms_tbl symptom)
@@ -136,18 +132,14 @@ namespace VelvoLio.Helpers
 
         public Task<int> deleteSymptomsTable()
         {
-            var delete = database.DeleteAllAsync<Symptoms_tbl>();
-
-            return delete;
+            return database.DeleteAllAsync<Symptoms_tbl>();
         }
 
         //Vation Local database
 
         public Task<int> deleteVacationTable()       //delete all information in Vacation table 
         {
-            var delete = database.DeleteAllAsync<Vacation_tbl>();
-
-            return delete;
+            return database.DeleteAllAsync<Vacation_tbl>();
         }
 
         public Task<int> SaveVacation(Vacation_tbl vacation)
@@ -185,9 +177,7 @@ namespace VelvoLio.Helpers
 
         public Task<int> deleteBustStatusTable()       //delete all information in bus Stauts table 
         {
-            var delete = database.DeleteAllAsync<BusStatus_tbl>();
-
-            return delete;
+            return database.DeleteAllAsync<BusStatus_tbl>();
         }
 
         public async Task<List<BusStatus_tbl>> ReadBus()
@@ -217,9 +207,7 @@ namespace VelvoLio.Helpers
 
         public Task<int> deleteContactTable()       //delete all information in Contact Status table 
         {
-            var delete = database.DeleteAllAsync<Contact_tbl>();
-
-            return delete;
+            return database.DeleteAllAsync<Contact_tbl>();
         }
 
         public Task<int> ContactSaveTable(Contact_tbl contact)
@@ -254,9 +242,7 @@ namespace VelvoLio.Helpers
 
         public Task<int> deleteLastConnet()   //delete all information in Last Connect table 
         {
-            var delete = database.DeleteAllAsync<LastConnect_tbl>();
-
-            return delete;
+            return database.DeleteAllAsync<LastConnect_tbl>();
         }
 
     }

@@ -20,7 +20,6 @@ namespace VelvoLio.ViewModels.Covid
     {
         public async Task<AccessBadge> CanAccess()
         {
-            LocalDBHelpers<Models.LocalDB.Symptoms_tbl> localDBsym = new LocalDBHelpers<Models.LocalDB.Symptoms_tbl>();
             DateTime LastConnect =await GetLastConnetDT();
             TimeSpan sinceLastConnect = DateTime.Now - LastConnect;
 
@@ -49,7 +48,7 @@ namespace VelvoLio.ViewModels.Covid
             DateTime parseDT = new DateTime();
             LocalDBHelpers<Models.LocalDB.LastConnect_tbl> localDB = new LocalDBHelpers<Models.LocalDB.LastConnect_tbl>();
             List<Models.LocalDB.LastConnect_tbl> lastConnects = await localDB.ReadLastConnet();
-            foreach (var item in lastConnects.ToList())
+            foreach (var item in lastConnects)
             {
                 lastConnetDT = item.lastConnet_dt;
             }

@@ -41,7 +41,7 @@ namespace VelvoLio.ViewModels.HR
                     vacationList = new List<Vacation>();
                     LocalDBHelpers<Models.LocalDB.Vacation_tbl> localDB = new LocalDBHelpers<Models.LocalDB.Vacation_tbl>();
                     List<Models.LocalDB.Vacation_tbl> vacations = await localDB.ReadVacation();
-                    foreach (var item in vacations.ToList())
+                    foreach (var item in vacations)
                     {
                         var vacation = new Vacation()
                         {

@@ -181,7 +181,7 @@ namespace VelvoLio.Views.Covid
             currentTemperature = newValue.Value.ToString("0.0");
             if (ShitchToggle.IsToggled)
             {
-                if (Math.Round(Convert.ToDouble(temperature.Value), 1) >= 100.4)
+                if (Math.Round(temperature.Value, 1) >= 100.4)
                 {
                     lblTemperature.TextColor =Color.Red;
                 }
@@ -192,7 +192,7 @@ namespace VelvoLio.Views.Covid
             }
             else
             {
-                if (Math.Round(Convert.ToDouble(temperature.Value), 1) >= 38.0)
+                if (Math.Round(temperature.Value, 1) >= 38.0)
                 {
                     lblTemperature.TextColor = Color.Red;
                 }

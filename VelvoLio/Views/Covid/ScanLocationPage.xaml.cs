@@ -124,15 +124,14 @@ namespace VelvoLio.Views.Covid
                 string[] anyUrl = url.Split('&');
                 string[] getLocation = anyUrl[2].Split('=');
 
-                string build_url = url;
                 string id = "&id=" + App.UserEmployee.employees.id;
                 string type = "&ty=4";
                 string time = "&ti=" + DateTime.Now.Year.ToString() + "-" + DateTime.Now.Month.ToString().PadLeft(2, '0') + "-" + DateTime.Now.Day.ToString().PadLeft(2, '0') + " " + DateTime.Now.ToString("HH:mm:ss");
                 string _data = "&_data=json";
-                string new_url = build_url + id + type + time + _data;
+                string new_url = url + id + type + time + _data;
 
 
-                lblLocationScan.Text = getLocation[1].ToString();
+                lblLocationScan.Text = getLocation[1];
                 lblLocationScan.FontSize = 30;
                 return new_url;
             }

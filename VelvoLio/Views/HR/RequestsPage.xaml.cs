@@ -43,7 +43,6 @@ namespace VelvoLio.Views.HR
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            var connection = App.isNetworkConnted;
         }
 
         private async void loadpendingRequest()

@@ -45,7 +45,7 @@ namespace VelvoLio.Views.HR
                 }
                 WeatherForecastList.ItemsSource = VacationList;
                 var availableDays = VacationList.Select(t => t.Temp).LastOrDefault() ?? "0";
-                totaldeDias.Text = availableDays.ToString();
+                totaldeDias.Text = availableDays;
 
                 this.Indicator.IsEnabled = false;
                 this.Indicator.IsRunning = false;
@@ -56,7 +56,7 @@ namespace VelvoLio.Views.HR
                 this.Indicator.IsEnabled = false;
                 this.Indicator.IsRunning = false;
                 this.Indicator.IsVisible = false;
-                await DisplayAlert($"{Languages.Warning}", $"{Languages.ConnectionInternet}", $"{Languages.Ok}");
+                await DisplayAlert(Languages.Warning, Languages.ConnectionInternet, Languages.Ok);
             }
            
         }

@@ -37,7 +37,7 @@ namespace VelvoLio.Views.Menu
             menuList.Add(profileItem);
             menuList.Add(announcementItem);
 
-            Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(AnunciosSubMenuPage)));
+            Detail = new NavigationPage(new AnunciosSubMenuPage());
 
             BindingContext = new
             {
@@ -54,7 +54,7 @@ namespace VelvoLio.Views.Menu
 
         void OnMenuItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var item = ((MenuItems)e.SelectedItem);
+            var item = (MenuItems)e.SelectedItem;
             Type page = item.TargetType;
 
             if (page != null)
@@ -75,10 +75,9 @@ namespace VelvoLio.Views.Menu
 
         private async void covidPage(object sender, EventArgs e)
         {
-            var tap = (StackLayout)sender;
             setColor("#0CB3E3", "Transparent", "Transparent", "Transparent");
 
-            Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(CovidSubMenuPage)));
+            Detail = new NavigationPage(new CovidSubMenuPage());
             IsPresented = false;
         }
 
@@ -86,7 +85,7 @@ namespace VelvoLio.Views.Menu
         {
             setColor("Transparent", "#0CB3E3", "Transparent", "Transparent");
 
-            Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(RHSubMenuPage)));
+            Detail = new NavigationPage(new RHSubMenuPage());
             IsPresented = false;
         }
 
@@ -94,7 +93,7 @@ namespace VelvoLio.Views.Menu
         {
             setColor("Transparent", "Transparent", "#0CB3E3", "Transparent");
 
-            Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(EmployeeProfilePage)));
+            Detail = new NavigationPage(new EmployeeProfilePage());
             IsPresented = false;
         }
 
@@ -102,7 +101,7 @@ namespace VelvoLio.Views.Menu
         {
             setColor("Transparent", "Transparent", "Transparent", "#0CB3E3");
 
-            Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(AnunciosSubMenuPage)));
+            Detail = new NavigationPage(new AnunciosSubMenuPage());
             IsPresented = false;
         }
 

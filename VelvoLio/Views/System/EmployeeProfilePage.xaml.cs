@@ -60,7 +60,7 @@ namespace VelvoLio.Views.System
                     }
                     else
                     {
-                        if (!string.IsNullOrEmpty(PhoneContact.Text) && PhoneContact.Text.ToString().Trim().Length > 0 && PhoneContact.Text.ToString().Trim().Length != Convert.ToInt32(14))
+                        if (!string.IsNullOrEmpty(PhoneContact.Text) && PhoneContact.Text.Trim().Length > 0 && PhoneContact.Text.Trim().Length != 14)
                         {
                             PhoneContact.BackgroundColor = Color.Red;
                             PhoneContact.TextColor = Color.White;
@@ -79,7 +79,7 @@ namespace VelvoLio.Views.System
                             {
                       
 
-                            if (!string.IsNullOrEmpty(EmployeePhone.Text) && EmployeePhone.Text.ToString().Trim().Length > 0 && EmployeePhone.Text.ToString().Trim().Length != Convert.ToInt32(14))
+                            if (!string.IsNullOrEmpty(EmployeePhone.Text) && EmployeePhone.Text.Trim().Length > 0 && EmployeePhone.Text.Trim().Length != 14)
                             {
                                 EmployeePhone.BackgroundColor = Color.Red;
                                 EmployeePhone.TextColor = Color.White;
@@ -194,11 +194,6 @@ namespace VelvoLio.Views.System
             
             if (resultLocl > 0)
             {
-                Contact newContt = new Contact();
-                newContt.NAME_CONT = contact.NAME_CONT;
-                newContt.CON_PHONE = contact.CON_PHONE;
-                newContt.RELATIONSHIP = contact.RELATIONSHIP;
-                newContt.PRETTYNAME = contact.PRETTYNAME;
                 ResultText = "Contacto Guardado correctamente";
 
             }
